@@ -1,0 +1,10 @@
+/// <summary>
+/// Sort order for document lists, by name or by date.
+/// </summary>
+public enum DocumentSortOptions
+{
+	NameAsc,
+	NameDesc,
+	DateAsc,
+	DateDesc
+}

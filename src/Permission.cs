@@ -1,0 +1,9 @@
+/// <summary>
+/// Access level, ordered from none to write.
+/// </summary>
+public enum Permission
+{
+	None,
+	Read,
+	Write
+}

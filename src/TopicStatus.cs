@@ -1,0 +1,9 @@
+/// <summary>
+/// Topic status shown as a traffic-light colour.
+/// </summary>
+public enum TopicStatus
+{
+	Red,
+	Yellow,
+	Green
+}
