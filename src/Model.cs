@@ -44,7 +44,7 @@ public class AppSchedule
         foreach(AppTask task in _cache[productID])
         {
             SimulationStatus taskResult = SimulationStatus.Hidden;
-            if (task.Mode == AppTaskMode.Build)
+            if (task.Mode == AppTaskMode.Default)
             {
                 // Only the task days drop their time. With Finish on day 5, day 5 at 00:00 is in
                 // progress but day 5 at 09:00 already counts as built, so pass midnight dates.
