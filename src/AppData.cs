@@ -41,7 +41,7 @@ public class AppData
 
 		if (File.Exists(AppDataFile)){
 			var serializer = new XmlSerializer(typeof(AppData));
-			var fileStream = new FileStream(AppDataFile, FileMode.Open);
+			using var fileStream = new FileStream(AppDataFile, FileMode.Open);
 			current = (AppData) serializer.Deserialize(fileStream);
 			fileStream.Close();
 			fileStream.Dispose();
@@ -107,7 +107,7 @@ public class AppData
 		}
 		else{
 			var serializer = new XmlSerializer(typeof(TopicList));
-			var fileStream = new FileStream(filepath, FileMode.Open);
+			using var fileStream = new FileStream(filepath, FileMode.Open);
 			var comments = (TopicList) serializer.Deserialize(fileStream);
 			fileStream.Close();
 			fileStream.Dispose();
@@ -132,7 +132,7 @@ public class AppData
 		}
 		else{
 			var serializer = new XmlSerializer(typeof(TopicCommentList));
-			var fileStream = new FileStream(filepath, FileMode.Open);
+			using var fileStream = new FileStream(filepath, FileMode.Open);
 			var comments = (TopicCommentList) serializer.Deserialize(fileStream);
 			fileStream.Close();
 			fileStream.Dispose();
@@ -156,7 +156,7 @@ public class AppData
 
 			if (File.Exists(filename)){
 				var serializer = new XmlSerializer(typeof(AppAttachmentList));
-				var fileStream = new FileStream(filename, FileMode.Open);
+				using var fileStream = new FileStream(filename, FileMode.Open);
 				_attachments = (AppAttachmentList) serializer.Deserialize(fileStream);
 				fileStream.Close();
 				fileStream.Dispose();
@@ -188,7 +188,7 @@ public class AppData
 
 			if (File.Exists(filename)){
 				var serializer = new XmlSerializer(typeof(AppAttachmentList));
-				var fileStream = new FileStream(filename, FileMode.Open);
+				using var fileStream = new FileStream(filename, FileMode.Open);
 				_attachments = (AppAttachmentList) serializer.Deserialize(fileStream);
 				fileStream.Close();
 				fileStream.Dispose();
@@ -216,7 +216,7 @@ public class AppData
 
 			if (File.Exists(filename)){
 				var serializer = new XmlSerializer(typeof(AppAttachmentList));
-				var fileStream = new FileStream(filename, FileMode.Open);
+				using var fileStream = new FileStream(filename, FileMode.Open);
 				_attachments = (AppAttachmentList) serializer.Deserialize(fileStream);
 				fileStream.Close();
 				fileStream.Dispose();

@@ -90,7 +90,7 @@ public class PhotoDialog : MonoBehaviour
                 var date = new FileInfo(file).LastWriteTime;
                 onPhotoReady(date, file, false);
             }
-        }, "select photo", "image/jpg");
+        }, "select photo", "image/jpeg");
     }
 
     private void browseDesktop()

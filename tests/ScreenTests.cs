@@ -127,7 +127,7 @@ public class ScreenTests : TestScene
 	public void MobilePhotoComesFromTheCameraAsNewOrFromTheGallery()
 	{
 		Application.platform = RuntimePlatform.Android;
-		var photo = Path.Combine(dataPath, "wall.png");
+		var photo = Path.Combine(dataPath, "wall.jpg");
 		File.WriteAllBytes(photo, new byte[]{ 4, 5 });
 		var dialog = scene.photoDialog;
 		DateTime taken = default;

@@ -31,9 +31,14 @@ public static class NativeGallery
 	public static Permission CheckPermission(PermissionType type) => Permission.Granted;
 	public static Permission RequestPermission(PermissionType type) => Permission.Granted;
 
+	/// <summary>
+	/// Offers only files of the given MIME type, told by their extension.
+	/// </summary>
 	public static void GetImageFromGallery(Action<string> callback, string title, string mime){
-		Console.Write("Gallery, " + title + ": ");
-		callback(Console.ReadLine());
+		Console.Write("Gallery, " + title + " (" + mime + "): ");
+		var file = Console.ReadLine();
+		var type = Path.GetExtension(file ?? "").ToLowerInvariant() switch { ".jpg" or ".jpeg" => "image/jpeg", ".png" => "image/png", _ => null };
+		callback(type == mime ? file : "");
 	}
 }
 
