@@ -37,7 +37,7 @@ public static class NativeGallery
 	public static void GetImageFromGallery(Action<string> callback, string title, string mime){
 		Console.Write("Gallery, " + title + " (" + mime + "): ");
 		var file = Console.ReadLine();
-		var type = Path.GetExtension(file ?? "").ToLowerInvariant() switch { ".jpg" or ".jpeg" => "image/jpeg", ".png" => "image/png", _ => null };
+		var type = Path.GetExtension(file ?? "").ToLowerInvariant() switch { ".jpg" or ".jpeg" => "image/jpeg", _ => null };
 		callback(type == mime ? file : "");
 	}
 }
