@@ -108,10 +108,10 @@ public class AppData
 		else{
 			var serializer = new XmlSerializer(typeof(TopicList));
 			using var fileStream = new FileStream(filepath, FileMode.Open);
-			var comments = (TopicList) serializer.Deserialize(fileStream);
+			var topics = (TopicList) serializer.Deserialize(fileStream);
 			fileStream.Close();
 			fileStream.Dispose();
-			return comments;
+			return topics;
 		}
 	}
 

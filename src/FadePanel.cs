@@ -22,8 +22,8 @@ public class FadePanel : MonoBehaviour
 		else
 			scale = Mathf.Clamp(scale - Time.unscaledDeltaTime * 3f, 0f, 1f);
 		// A fourth root shapes the easing: scale 0.0625 already gives size 0.5.
-		var offsetX = Mathf.Pow(Mathf.Pow(scale, 0.5f), 0.5f);
-		animRect.localScale = new Vector3(offsetX, offsetX, offsetX);
+		var size = Mathf.Pow(Mathf.Pow(scale, 0.5f), 0.5f);
+		animRect.localScale = new Vector3(size, size, size);
 		
 		if (!visible && scale == 0f)
 			gameObject.SetActive(false);
