@@ -22,7 +22,7 @@ public class PreviewHandScript : MonoBehaviour
 	void Update(){
 		// Mouse position as a screen fraction used for both anchors, so the image follows the
 		// cursor at any resolution.
-		var pos = new Vector2((float)Input.mousePosition.x / Screen.width, (float)Input.mousePosition.y / Screen.height);
+		var pos = new Vector2(Input.mousePosition.x / Screen.width, Input.mousePosition.y / Screen.height);
 		rect.anchorMin = pos;
 		rect.anchorMax = pos;
 		// Scrolling wins over buttons, and shift plus left button wins over a plain click.

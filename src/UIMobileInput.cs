@@ -21,14 +21,12 @@ public class UIMobileInput : MonoBehaviour
 				center.x /= Screen.width;
 				center.y /= Screen.height;
 
-				Vector2 touchZeroPrevPos = touchZero.position;
-				Vector2 touchOnePrevPos = touchOne.position;
-				float prevTouchDeltaMag = Vector2.Distance(touchZeroPrevPos, touchOnePrevPos);
+				float touchDistance = Vector2.Distance(touchZero.position, touchOne.position);
 				// Ratio of the next finger distance to the current one: fingers 100 px apart
 				// moving to 120 px give 1.2.
-				float touchDeltaMag = Vector2.Distance(touchZero.position + touchZero.deltaPosition, touchOne.position + touchOne.deltaPosition)/ prevTouchDeltaMag;
+				float zoomChangeFactor = Vector2.Distance(touchZero.position + touchZero.deltaPosition, touchOne.position + touchOne.deltaPosition)/ touchDistance;
 
-				OnMultiTouch(touchZero.position, touchOne.position, center, touchDeltaMag);
+				OnMultiTouch(touchZero.position, touchOne.position, center, zoomChangeFactor);
 			}
 		}
 
